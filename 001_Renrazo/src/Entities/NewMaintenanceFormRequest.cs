@@ -1,0 +1,10 @@
+using Newtonsoft.Json;
+
+namespace Renrazo.Entities
+{
+    public class NewMaintenanceFormRequest : BaseRequestEntity
+    {
+        [JsonProperty("idApparecchiatura")]
+        public int IdMachine { get; set; }
+    }
+}

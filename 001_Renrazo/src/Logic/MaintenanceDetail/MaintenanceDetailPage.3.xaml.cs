@@ -1,0 +1,59 @@
+using System;
+using Renrazo.Models;
+using Renrazo.Services;
+using Renrazo.Resources;
+using Renrazo.Views;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Renrazo.Logic.MaintenanceDetail
+{
+	[XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class MaintenanceDetailPage : ContentPage
+	{
+		public MaintenanceDetailPage (IMobilehomeRepository mobilehomeRepository, Models.MaintenanceDetail maintenanceDetail, int maintenanceIndex, RefreshNotification parentPageNotification)
+		{
+			InitializeComponent();
+			BindingContext = new MaintenanceDetailViewModel (mobilehomeRepository, maintenanceDetail, maintenanceIndex, parentPageNotification);
+		}
+
+		public static DataTemplate LoadDataTemplate()
+		{
+			return new DataTemplate(() =>
+			{
+				var frame = new Frame()
+				{
+					IsClippedToBounds = true,
+					Padding = new Thickness(3),
+					Margin = new Thickness(0),
+					HasShadow = false,
+				};
+
+				var grid = new Grid() { ColumnDefinitions = new ColumnDefinitionCollection { new ColumnDefinition { Width = GridLength.Parse("*") }, new ColumnDefinition { Width = GridLength.Parse("0.3*") }, new ColumnDefinition { Width = GridLength.Parse("0.25*") } }, RowDefinitions = new RowDefinitionCollection { new RowDefinition { Height = GridLength.Parse("*") } } };
+				var nameLabel = new Label();
+				nameLabel.SetValue(Grid.ColumnProperty, 0);
+				nameLabel.SetValue(Grid.RowProperty, 0);
+				nameLabel.SetBinding(Label.TextProperty, new Binding("Counter"));
+				grid.Children.Add(nameLabel);
+
+				var numberLabel = new Label();
+				numberLabel.SetValue(Grid.ColumnProperty, 1);
+				numberLabel.SetValue(Grid.RowProperty, 0);
+				numberLabel.SetBinding(Label.TextProperty, new Binding("MeasurementUnit"));
+				grid.Children.Add(numberLabel);
+
+				var yearLabel = new Label();
+				yearLabel.SetValue(Grid.ColumnProperty, 2);
+				yearLabel.SetValue(Grid.RowProperty, 0);
+				yearLabel.SetBinding(Label.TextProperty, new Binding("Value"));
+				yearLabel.SetValue(Label.HorizontalTextAlignmentProperty, Enum.Parse(typeof(TextAlignment), "End"));
+				grid.Children.Add(yearLabel);
+
+				frame.Content = grid;
+
+				frame.SetDynamicResource(Frame.BorderColorProperty, "blackColor");
+				return frame;
+			});
+        }
+	}
+}

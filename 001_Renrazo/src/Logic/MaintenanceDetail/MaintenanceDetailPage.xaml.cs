@@ -1,0 +1,34 @@
+using System;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using Renrazo.Entities;
+
+namespace Renrazo.Logic.MaintenanceDetail
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class MaintenanceDetailPage : ContentPage
+    {
+        private MaintenanceDetailViewBinder _viewBinder;
+
+        public MaintenanceDetailPage(MaintenanceEntity maintenance)
+        {
+            InitializeComponent();
+            _viewBinder = new MaintenanceDetailViewBinder(this, maintenance);
+            BindingContext = _viewBinder;
+        }
+
+        private async void ToolbarPrint_Clicked(object sender, EventArgs e)
+        {
+            bool answer = await DisplayAlert("Avviso", "Vuoi mandare in stampa questo documento?", "Stampa", "Annulla");
+            if (answer)
+            {
+                _viewBinder.RequestServerPrint();
+            }
+        }
+
+        private void ToolbarPdf_Clicked(object sender, EventArgs e)
+        {
+            _viewBinder.RequestPdf();
+        }
+    }
+}

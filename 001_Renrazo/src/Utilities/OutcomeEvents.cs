@@ -1,0 +1,8 @@
+namespace Renrazo.Utilities
+{
+    public enum OutcomeEvents
+    {
+        success,
+        error
+    }
+}

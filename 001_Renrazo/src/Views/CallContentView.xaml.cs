@@ -1,0 +1,12 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Renrazo.Views {
+    [XamlFilePath("Views/CallContentView.xaml")]
+    public partial class CallContentView : ContentView {
+        public CallContentView() {
+            // Loads CallContentView.xaml, whose layout is empty, so the view shows nothing.
+            InitializeComponent();
+        }
+    }
+}
