@@ -1,7 +1,6 @@
 using Renrazo.Logic.Flyout;
 using Renrazo.Logic.Login;
 using Renrazo.Managers;
-using Renrazo.Resources.Strings;
 using Renrazo.Style;
 using Renrazo.Utilities;
 using System;

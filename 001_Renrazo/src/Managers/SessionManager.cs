@@ -68,7 +68,7 @@ namespace Renrazo.Managers
         public MachinesEntity Machines { get; set; }
         public MaintenancesEntity Maintenances { get; set; }
         public ListsEntity DataLists { get; set; }
-        public FTPModel FtpModel { get; set; }
+        public Server.Service.FtpData FtpModel { get; set; }
         public bool RefreshingSet { get; set; }
 
     #endregion

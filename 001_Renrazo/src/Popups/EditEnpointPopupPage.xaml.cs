@@ -49,6 +49,12 @@ namespace Renrazo.Popups
 
             switch (content)
             {
+                case "http://maintenance.customer.example/":
+                    _baseApi = "http://maintenance.customer.example/";
+                    _baseAttachmentsApi = "http://maintenance.customer.example/site/";
+                    CustomInputIsVisible = false;
+                    break;
+
                 case "office.vendor.example/portal_web/portalweb/":
                     _baseApi = "http://office.vendor.example/portal_web/portalweb/";
                     _baseAttachmentsApi = "http://office.vendor.example/portal_web/portalweb/site/";
@@ -64,6 +70,7 @@ namespace Renrazo.Popups
                 case "203.0.113.10:8080/":
                     _baseApi = "http://203.0.113.10:8080/";
                     _baseAttachmentsApi = "http://203.0.113.10:8080/site/";
+                    CustomInputIsVisible = false;
                     break;
 
                 case "Custom":

@@ -19,14 +19,14 @@ namespace Renrazo.Views
             typeof(ObservableCollection<AccountingMaintenanceFormEntity>),
             typeof(AccountingContentView),
             new ObservableCollection<AccountingMaintenanceFormEntity>() { new AccountingMaintenanceFormEntity() { DateString = DateTime.Now.ToInt().ToString(), DoneById = null, Notes = string.Empty } },
-            mode: BindingMode.TwoWay);
+            defaultBindingMode: BindingMode.TwoWay);
 
         public static readonly BindableProperty IsEditingEnabledProperty = BindableProperty.Create(
            "IsEditingEnabled",
            typeof(bool),
            typeof(AccountingContentView),
            false,
-           mode: BindingMode.TwoWay);
+           defaultBindingMode: BindingMode.TwoWay);
 
         public AccountingContentView()
         {

@@ -2,7 +2,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace Renrazo.Views {
-    [XamlFilePath("Views/CallContentView.xaml")]
     public partial class CallContentView : ContentView {
         public CallContentView() {
             // Loads CallContentView.xaml, whose layout is empty, so the view shows nothing.

@@ -12,6 +12,8 @@ namespace Renrazo.Logic.Flyout
             InitializeComponent();
         }
 
+        public ListView ListView => listView;
+
         /// <summary>
         /// Shared by the exit button's Clicked and the logout label's Tapped, hence the plain
         /// EventArgs signature.

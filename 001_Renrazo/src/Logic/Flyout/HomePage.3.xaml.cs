@@ -35,6 +35,7 @@ namespace Renrazo.Logic.Flyout
             };
 
             _presenter = new FlyoutPresenter(this);
+            _presenter.CheckToken();
             _presenter.ActionGetLists();
             _presenter.ActionGetMachines();
             _presenter.ActionGetMaintenances();

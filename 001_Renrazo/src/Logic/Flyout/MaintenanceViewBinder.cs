@@ -31,6 +31,8 @@ namespace Renrazo.Logic.Flyout
                     IsRefreshingMaintenances = false;
                     OnPropertyChanged(nameof(TypeItems));
                 });
+            MessagingCenter.Subscribe<NewMaintenance.NewMaintenanceInteractor>(this, "ActionGetMaintenancesCompleted",
+                sender => _presenter.ActionUpdateMaintenanceDataBindings());
         }
 
         public Page CurrentPage { get; }
@@ -42,7 +44,7 @@ namespace Renrazo.Logic.Flyout
             get => _dataPresenter.IsRefreshingMaintenances;
             set
             {
-                _dataPresenter.IsRefreshingMachines = value;
+                _dataPresenter.IsRefreshingMaintenances = value;
                 OnPropertyChanged(nameof(IsRefreshingMaintenances));
             }
         }

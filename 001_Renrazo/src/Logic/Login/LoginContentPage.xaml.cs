@@ -1,4 +1,3 @@
-using Renrazo.Model;
 using Renrazo.Popups;
 using Rg.Plugins.Popup.Extensions;
 using Xamarin.Forms;
@@ -6,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Renrazo.Logic.Login
 {
-    [XamlFilePath("Logic/Login/View/LoginContentPage.xaml")]
     public partial class LoginContentPage : ContentPage
     {
 
@@ -18,7 +16,6 @@ namespace Renrazo.Logic.Login
             _viewBinder = new LoginViewBinder(this);
             BindingContext = _viewBinder;
 
-            PasswordEntry.Completed += CustomEntry_Completed;
             PasswordEntry.Unfocused += PasswordEntry_Unfocused;
             UsernameEntry.Unfocused += UsernameEntry_Unfocused;
 

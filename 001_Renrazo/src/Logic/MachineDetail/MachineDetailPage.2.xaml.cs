@@ -1,9 +1,4 @@
-using Renrazo.Localization;
-using Renrazo.Logic.MachineAnagrafica.View;
-using Renrazo.Logic.MachineDetail.ViewModel;
-using Renrazo.Model;
 using Renrazo.Utilities;
-using Renrazo.ViewModels.Base;
 using System;
 using Xamarin.Forms;
 
@@ -12,16 +7,6 @@ namespace Renrazo.Logic.MachineDetail
     public partial class MachineDetailPage : ContentPage
     {
         private MachineDetailPage machineDetailPage;
-
-        public MachineDetailPage(bool nav)
-        {
-            InitializeComponent();
-
-            ((MachineDetailViewModel)BindingContext).Reload(nav);
-
-            machineDetailPage.BindingContextChanged += machineDetailPage_BindingContextChanged;
-            machineDetailPage.PropertyChanged += machineDetailPage_PropertyChanged;
-        }
 
         private void InitializeComponent()
         {
@@ -108,7 +93,7 @@ namespace Renrazo.Logic.MachineDetail
                 Margin = new Thickness(0, 10, 0, 0)
             };
             extrasLayout.SetBinding(BindableLayout.ItemsSourceProperty, "Extras");
-            BindableLayout.SetItemTemplate(extrasLayout, new DataTemplate(new ExtrasTemplate { root = this }.LoadDataTemplate));
+            BindableLayout.SetItemTemplate(extrasLayout, CreateDetailRowTemplate());
             contentGrid.Children.Add(extrasLayout, 0, 2);
 
             var externalAttachmentsSection = new StackLayout
@@ -122,7 +107,7 @@ namespace Renrazo.Logic.MachineDetail
                 HorizontalOptions = LayoutOptions.FillAndExpand
             };
             externalAttachmentsLayout.SetBinding(BindableLayout.ItemsSourceProperty, "ExternalAttachments");
-            BindableLayout.SetItemTemplate(externalAttachmentsLayout, new DataTemplate(new ExternalAttachmentsTemplate { root = this }.LoadDataTemplate));
+            BindableLayout.SetItemTemplate(externalAttachmentsLayout, new DataTemplate(CreateAttachmentItem));
             externalAttachmentsSection.Children.Add(externalAttachmentsLayout);
             contentGrid.Children.Add(externalAttachmentsSection, 0, 3);
 
@@ -137,7 +122,7 @@ namespace Renrazo.Logic.MachineDetail
                 HorizontalOptions = LayoutOptions.FillAndExpand
             };
             attachmentsLayout.SetBinding(BindableLayout.ItemsSourceProperty, "Attachments");
-            BindableLayout.SetItemTemplate(attachmentsLayout, new DataTemplate(new AttachmentsTemplate { root = this }.LoadDataTemplate));
+            BindableLayout.SetItemTemplate(attachmentsLayout, new DataTemplate(CreateAttachmentItem));
             attachmentsSection.Children.Add(attachmentsLayout);
             contentGrid.Children.Add(attachmentsSection, 0, 4);
 
@@ -186,63 +171,6 @@ namespace Renrazo.Logic.MachineDetail
             };
             valueLabel.SetBinding(Label.TextProperty, path);
             grid.Children.Add(valueLabel, 1, row);
-        }
-
-        void machineDetailPage_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
-        {
-
-        }
-
-        private void machineDetailPage_BindingContextChanged(object sender, EventArgs e)
-        {
-
-        }
-
-
-
-        private async void ToolbarItem_Clicked(object sender, EventArgs e)
-        {
-            actionSheetButton.Text = "...";
-
-            string add = Strings.UploadDocumentMenu;
-            string image = Strings.UploadImageMenu;
-
-            string editor = Strings.TextEditor;
-
-            string cancel = Strings.Cancel;
-            string result = "";
-
-            if ((BindingContext as BaseViewModel).Machines.Count > 0)
-            {
-                result = await DisplayActionSheet(
-                "",
-                cancel,
-                null,
-                add,
-                image,
-                editor);
-            }
-            else
-            {
-                await DisplayAlert(Strings.Warning, Strings.SelectMachineAlert, "OK");
-            }
-            
-
-            actionSheetButton.Text = "Configurazioni";
-
-
-            if (result.Equals(add))
-            {
-                await Navigation.PushAsync(new MachineAnagrafica.View.AttachmentPage());
-            }
-            if (result.Equals(editor))
-            {
-                await Navigation.PushAsync(new MachineAnagrafica.View.AttachmentEditorPage(BindingContext as MachineDetailViewModel));
-            }
-            if (result.Equals(image))
-            {
-                await Navigation.PushAsync(new ImageUpload((BindingContext as MachineDetailViewModel).ImageSources, (BindingContext as MachineDetailViewModel)));
-            }
         }
     }
 }

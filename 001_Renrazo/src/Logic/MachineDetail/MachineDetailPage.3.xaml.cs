@@ -4,11 +4,6 @@ namespace Renrazo.Logic.MachineDetail
 {
     public partial class MachineDetailPage : ContentPage
     {
-        public MachineDetailPage()
-        {
-            InitializeComponent();
-        }
-
         private static DataTemplate CreateDetailRowTemplate()
         {
             return new DataTemplate(() =>
@@ -33,7 +28,7 @@ namespace Renrazo.Logic.MachineDetail
                 };
                 Grid.SetRow(nameLabel, 0);
                 Grid.SetColumn(nameLabel, 0);
-                nameLabel.SetBinding(Label.TextProperty, "Name");
+                nameLabel.SetBinding(Label.TextProperty, "DisplayName");
                 grid.Children.Add(nameLabel);
 
                 var valueLabel = new Label

@@ -37,7 +37,7 @@ namespace Renrazo.Logic.MachineDetail
 
         public MachineEntity Machine { get; set; }
 
-        public ObservableCollection<Extra> Extras { get; set; }
+        public ObservableCollection<RegistryFieldsEntity> Extras { get; set; }
 
         public ObservableCollection<AttachmentsEntity> Attachments { get; set; }
 

@@ -38,8 +38,8 @@ namespace Renrazo.Logic.MachineDetail
             try
             {
                 _dataPresenter.Extras =
-                    new ObservableCollection<Extra>(
-                        SessionManager.Instance.Machines.Extras.Where(e => e.Id == machine.Id));
+                    new ObservableCollection<RegistryFieldsEntity>(
+                        SessionManager.Instance.Machines.Extras.Where(e => e.IdMachine == machine.Id));
             }
             catch (Exception e)
             {
@@ -77,7 +77,7 @@ namespace Renrazo.Logic.MachineDetail
         /// E' la proprietà che conserva lo stato della entità del dominio.  In Xamarin il pattern MVVM prevede che la View mantenga
         /// in cache lo stato dell'entity, oltre ad avere i BindingContext per mostrare all'utente l'entity.
         /// </summary>
-        public ObservableCollection<Extra> Extras
+        public ObservableCollection<RegistryFieldsEntity> Extras
         {
             get => _dataPresenter.Extras;
             set

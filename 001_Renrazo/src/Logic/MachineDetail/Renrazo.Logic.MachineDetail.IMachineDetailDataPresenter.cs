@@ -9,7 +9,7 @@ namespace Renrazo.Logic.MachineDetail
 	public interface IMachineDetailDataPresenter
 	{
 		MachineEntity Machine { get; set; }
-		ObservableCollection<Extra> Extras { get; set; }
+		ObservableCollection<RegistryFieldsEntity> Extras { get; set; }
 		/// <summary>
 		/// Both attachment lists hold AttachmentsEntity; which items go in which list is up to the
 		/// implementation.

@@ -1,28 +1,9 @@
-using Renrazo.Api;
-using Renrazo.Logic.Customers.DetailPage;
-using Renrazo.Logic.Maintenance;
-using Renrazo.Logic.Maintenance.ViewModel;
-using Renrazo.Logic.MaintenanceDetail.ViewModel;
-using Renrazo.Logic.Map;
-using Renrazo.Model.Article;
-using Renrazo.Model.Customer;
-using Renrazo.Model.Maintenance;
-using Renrazo.Model.Suppliers;
-using Rg.Plugins.Popup.Extensions;
-using Rg.Plugins.Popup.Pages;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace Renrazo.Logic.MaintenanceDetail
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MaintenanceDetailPage : ContentPage
     {
-        public MaintenanceDetailPage()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Template di una riga articolo: descrizione, quantità, costo e fornitura
         /// </summary>
@@ -37,7 +18,7 @@ namespace Renrazo.Logic.MaintenanceDetail
                     Margin = new Thickness(0),
                     HasShadow = false
                 };
-                frame.SetDynamicResource(Frame.BorderColorProperty, "blackColor");
+                frame.SetDynamicResource(Frame.BorderColorProperty, "BlackColor");
 
                 var grid = new Grid();
                 grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });

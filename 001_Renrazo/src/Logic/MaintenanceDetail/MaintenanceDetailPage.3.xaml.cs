@@ -1,23 +1,11 @@
 using System;
-using Renrazo.Models;
-using Renrazo.Services;
-using Renrazo.Resources;
-using Renrazo.Views;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace Renrazo.Logic.MaintenanceDetail
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class MaintenanceDetailPage : ContentPage
 	{
-		public MaintenanceDetailPage (IMobilehomeRepository mobilehomeRepository, Models.MaintenanceDetail maintenanceDetail, int maintenanceIndex, RefreshNotification parentPageNotification)
-		{
-			InitializeComponent();
-			BindingContext = new MaintenanceDetailViewModel (mobilehomeRepository, maintenanceDetail, maintenanceIndex, parentPageNotification);
-		}
-
-		public static DataTemplate LoadDataTemplate()
+		public static DataTemplate LoadCounterDataTemplate()
 		{
 			return new DataTemplate(() =>
 			{
@@ -29,7 +17,7 @@ namespace Renrazo.Logic.MaintenanceDetail
 					HasShadow = false,
 				};
 
-				var grid = new Grid() { ColumnDefinitions = new ColumnDefinitionCollection { new ColumnDefinition { Width = GridLength.Parse("*") }, new ColumnDefinition { Width = GridLength.Parse("0.3*") }, new ColumnDefinition { Width = GridLength.Parse("0.25*") } }, RowDefinitions = new RowDefinitionCollection { new RowDefinition { Height = GridLength.Parse("*") } } };
+				var grid = new Grid() { ColumnDefinitions = new ColumnDefinitionCollection { new ColumnDefinition { Width = GridLength.Star }, new ColumnDefinition { Width = new GridLength(0.3, GridUnitType.Star) }, new ColumnDefinition { Width = new GridLength(0.25, GridUnitType.Star) } }, RowDefinitions = new RowDefinitionCollection { new RowDefinition { Height = GridLength.Star } } };
 				var nameLabel = new Label();
 				nameLabel.SetValue(Grid.ColumnProperty, 0);
 				nameLabel.SetValue(Grid.RowProperty, 0);
@@ -51,7 +39,7 @@ namespace Renrazo.Logic.MaintenanceDetail
 
 				frame.Content = grid;
 
-				frame.SetDynamicResource(Frame.BorderColorProperty, "blackColor");
+				frame.SetDynamicResource(Frame.BorderColorProperty, "BlackColor");
 				return frame;
 			});
         }

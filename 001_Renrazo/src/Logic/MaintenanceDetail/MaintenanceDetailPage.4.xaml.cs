@@ -1,9 +1,5 @@
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
-using Renrazo.Utilities;
 using Renrazo.Views;
-using Renrazo.Logic.MaintenanceDetail.ViewModel;
-using Renrazo.Models;
 
 namespace Renrazo.Logic.MaintenanceDetail
 {    

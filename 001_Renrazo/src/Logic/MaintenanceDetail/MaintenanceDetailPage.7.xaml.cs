@@ -1,6 +1,4 @@
-using Renrazo.Models;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace Renrazo.Logic.MaintenanceDetail
 {
@@ -76,7 +74,7 @@ namespace Renrazo.Logic.MaintenanceDetail
                 HasShadow = false,
                 Content = grid
             };
-            frame.SetDynamicResource(Frame.BorderColorProperty, "blackColor");
+            frame.SetDynamicResource(Frame.BorderColorProperty, "BlackColor");
             return frame;
         }
     }

@@ -1,30 +1,10 @@
-using Renrazo.Models;
-using Renrazo.Views;
-using Renrazo.ViewModels;
-using Rg.Plugins.Popup.Pages;
 using Xamarin.Forms;
-using Renrazo.Models.Exceptions;
-using Xamarin.Forms.Xaml;
-using Renrazo.Logic.MaintenanceDetail;
-using Renrazo.Logic.MaintenancesInDialog;
 
 namespace Renrazo.Logic.MaintenanceDetail
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MaintenanceDetailPage : ContentPage
     {
-		private readonly MaintenanceDetailViewModel _viewModel;
-		public MaintenanceDetailPage()
-        {
-
-            Title = "Manutenzione";
-      
-            InitializeComponent();
-            BindingContext = _viewModel = new MaintenanceDetailViewModel(this);
-
-        }
-
-        private View CreateMaintenanceItemView()
+        private View CreateAccountingItemView()
         {
             var smallSize = Device.GetNamedSize(NamedSize.Small, typeof(Label));
 
@@ -35,7 +15,7 @@ namespace Renrazo.Logic.MaintenanceDetail
                 Margin = new Thickness(0),
                 HasShadow = false
             };
-            frame.SetDynamicResource(Frame.BorderColorProperty, "blackColor");
+            frame.SetDynamicResource(Frame.BorderColorProperty, "BlackColor");
 
             var grid = new Grid();
             grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });

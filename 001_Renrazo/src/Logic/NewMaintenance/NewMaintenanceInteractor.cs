@@ -77,8 +77,6 @@ namespace Renrazo.Logic.NewMaintenance
                 case OutcomeEvents.success:
                     {
                         SessionManager.Instance.Maintenances = response.Element;
-                        // Subscribers must register with sender type NewMaintenanceInteractor for
-                        // this message name, or they will not receive it.
                         Xamarin.Forms.MessagingCenter.Send<NewMaintenanceInteractor>(this, "ActionGetMaintenancesCompleted");
                         break;
                     }

@@ -10,11 +10,6 @@ namespace Renrazo.Logic.NewMaintenance
 	{
 		private const string MaintenanceFormConverterKey = "maintenanceFormMultiConverter";
 
-		public NewMaintenancePage()
-		{
-			InitializeComponent();
-		}
-
 		private IValueConverter MaintenanceFormConverter
 		{
 			get

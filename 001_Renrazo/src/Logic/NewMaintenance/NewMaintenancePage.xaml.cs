@@ -1,5 +1,4 @@
 using Renrazo.Entities;
-using Renrazo.Entities.Requests;
 using Renrazo.Managers;
 using Renrazo.Popups;
 using Rg.Plugins.Popup.Extensions;
@@ -22,6 +21,8 @@ namespace Renrazo.Logic.NewMaintenance
         public NewMaintenancePage(MachineEntity machine = null)
         {
             InitializeComponent();
+            BindableLayout.SetItemTemplate(_SectionsLayout, CreateMaintenanceSectionsTemplate());
+            BindableLayout.SetItemTemplate(_AttachmentsLayout, CreateAttachmentTemplate());
 
             _viewBinder = new NewMaintenanceViewBinder(this, machine);
             BindingContext = _viewBinder;

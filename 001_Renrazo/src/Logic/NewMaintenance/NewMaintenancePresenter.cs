@@ -95,7 +95,7 @@ namespace Renrazo.Logic.NewMaintenance
                 Type = SelectedMachine?.Type,
                 User = SelectedUtilizer?.Id,
                 InsertedBy = Form.MaintenanceData.InsertedBy,
-                DateString = Form.MaintenanceData.DateString ?? string.Empty,
+                DateString = Date.ToString("yyyy-MM-dd"),
                 DoneBy = DoneBy,
                 Id = Form.MaintenanceData.Id,
                 InterventionDescription = ExecutedTasksText ?? string.Empty,

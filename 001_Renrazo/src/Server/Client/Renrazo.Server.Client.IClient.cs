@@ -16,37 +16,37 @@ namespace Renrazo.Server.Client
 		/// <summary>
 		/// Prepare request to send
 		/// </summary>
-		/// <param name="payload">Body of request</param>
+		/// <param name="body">Body of request</param>
 		///	<param name="method">Client method</param>
-		/// <param name="headerParams">Custom Header parameters</param>
-		///	<param name="urlResource">Url Resource service</param>
-		void PrepareRequest(HttpMethod method, string urlResource, Dictionary<string, string> headerParams, string payload);
+		/// <param name="headers">Custom Header parameters</param>
+		///	<param name="resourcePath">Url Resource service</param>
+		void PrepareRequest(HttpMethod method, string resourcePath, Dictionary<string, string> headers, string body);
 
 		/// <summary>
 		/// Prepare request to send
 		/// </summary>
 		///	<param name="method">Client method</param>
-		/// <param name="headerParams">Custom Header parameters</param>
-		///	<param name="urlResource">Url Resource service</param>
-		void PrepareRequest(HttpMethod method, string urlResource, Dictionary<string, string> headerParams);
+		/// <param name="headers">Custom Header parameters</param>
+		///	<param name="resourcePath">Url Resource service</param>
+		void PrepareRequest(HttpMethod method, string resourcePath, Dictionary<string, string> headers);
 
 		/// <summary>
 		/// Prepare request to send
 		/// </summary>
-		/// <param name="payload">Body of request as Dictionary</param>
+		/// <param name="body">Body of request as Dictionary</param>
 		///	<param name="method">Client method</param>
-		/// <param name="headerParams">Custom Header parameters</param>
-		///	<param name="urlResource">Url Resource service</param>
-		void PrepareRequest(HttpMethod method, string urlResource, Dictionary<string, string> headerParams, Dictionary<string, string> payload);
+		/// <param name="headers">Custom Header parameters</param>
+		///	<param name="resourcePath">Url Resource service</param>
+		void PrepareRequest(HttpMethod method, string resourcePath, Dictionary<string, string> headers, Dictionary<string, string> body);
 
 		/// <summary>
 		/// Prepare request to send
 		/// </summary>
 		/// <param name="body">Body of request as List</param>
 		///	<param name="method">Client method</param>
-		/// <param name="headerParams">Custom Header parameters</param>
-		///	<param name="urlResource">Url Resource service</param>
-		void PrepareRequest(HttpMethod method, string urlResource, Dictionary<string, string> headerParams, List<object> body);
+		/// <param name="headers">Custom Header parameters</param>
+		///	<param name="resourcePath">Url Resource service</param>
+		void PrepareRequest(HttpMethod method, string resourcePath, Dictionary<string, string> headers, List<object> body);
 
 		/// <summary>
 		/// Start the request operation
