@@ -108,13 +108,13 @@ namespace RenrazoHost
             var page = TopPage;
             var popup = page is Rg.Plugins.Popup.Pages.PopupPage;
             text.AppendLine(popup ? $"== popup {page.GetType().Name}" : $"== {page.Title ?? page.GetType().Name}" + (ShownPages().Any(p => p is FlyoutPage) ? "   [menu]" : ""));
-            foreach (var item in ShownPages().SelectMany(p => p.ToolbarItems))
+            foreach (var item in popup ? new List<ToolbarItem>() : ShownPages().SelectMany(p => p.ToolbarItems))
                 text.AppendLine($"  {Control(item.Text is { Length: > 0 } ? item.Text : item.IconImageSource?.ToString()?.Replace("File: ", ""), item)} (toolbar)");
             Write(text, page is ContentPage content ? content.Content : page, 1, Names(page));
             switch (_dialog)
             {
                 case AlertArguments alert:
-                    text.AppendLine($"!! {alert.Title}: {alert.Message}  [{alert.Accept}]" + (alert.Cancel != null ? $" [{alert.Cancel}]" : ""));
+                    text.AppendLine($"!! {alert.Title}: {alert.Message} " + string.Concat(new[] { alert.Accept, alert.Cancel }.Where(b => b != null).Select(b => $" [{b}]")));
                     break;
                 case ActionSheetArguments sheet:
                     text.AppendLine($"!! {sheet.Title}: " + string.Join(" ", sheet.Buttons.Select(b => $"[{b}]")) + $" [{sheet.Cancel}]");
@@ -177,8 +177,7 @@ namespace RenrazoHost
                     text.AppendLine($"{indent}{Control($"{label}({placeholder})", i)}: \"{i.Text}\"");
                     return;
                 case Picker p:
-                    var options = p.ItemsSource?.Cast<object>().Select(p.ItemDisplayBinding == null ? (Func<object, string>)(o => o?.ToString()) : o => Display(p, o)).ToList() ?? p.Items.ToList();
-                    text.AppendLine($"{indent}{Control($"{label}<{p.Title}>", p)}: {(p.SelectedItem != null ? Display(p, p.SelectedItem) : p.SelectedIndex >= 0 ? options[p.SelectedIndex] : "-")}  options: {string.Join(" | ", options)}");
+                    text.AppendLine($"{indent}{Control($"{label}<{p.Title}>", p)}: {(p.SelectedIndex >= 0 && p.SelectedIndex < p.Items.Count ? p.Items[p.SelectedIndex] : "-")}  options: {string.Join(" | ", p.Items)}");
                     return;
                 case DatePicker d:
                     text.AppendLine($"{indent}{Control($"{label}<date>", d)}: {d.Date:yyyy-MM-dd}" + (d.IsEnabled ? "" : " (disabled)"));
@@ -228,13 +227,6 @@ namespace RenrazoHost
             var row = new StringBuilder();
             Write(row, view, 0, names);
             text.AppendLine(head + " " + string.Join(" | ", row.ToString().Split('\n', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries)));
-        }
-
-        static string Display(Picker picker, object item)
-        {
-            var holder = new Label { BindingContext = item };
-            holder.SetBinding(Label.TextProperty, picker.ItemDisplayBinding);
-            return holder.Text;
         }
 
         static bool Tappable(View view) => view.GestureRecognizers.OfType<TapGestureRecognizer>().Any()
@@ -394,8 +386,8 @@ namespace RenrazoHost
             switch (element)
             {
                 case Picker picker:
-                    var items = picker.ItemsSource?.Cast<object>().ToList() ?? picker.Items.Cast<object>().ToList();
-                    var index = items.FindIndex(o => (picker.ItemDisplayBinding == null ? o?.ToString() : Display(picker, o)) == option);
+                    var index = picker.Items.IndexOf(option);
+                    picker.Focus();
                     picker.SelectedIndex = index >= 0 ? index : throw new InvalidOperationException($"no option '{option}'");
                     picker.Unfocus();
                     break;
