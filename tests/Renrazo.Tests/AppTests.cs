@@ -10,7 +10,7 @@ namespace Renrazo.Tests
     /// </summary>
     public class AppTests
     {
-        [Fact(Skip = "The phone hangs while starting inside the test host; the same flows run from the start command")]
+        [Fact]
         public void Login_opens_the_home_page_and_refusals_show_in_an_alert()
         {
             using var session = new Session();
@@ -27,7 +27,24 @@ namespace Renrazo.Tests
             Assert.Equal("Mario Rossi", SessionManager.Instance.User.Name);
         }
 
-        [Fact(Skip = "The phone hangs while starting inside the test host; the same flows run from the start command")]
+        [Fact]
+        public void Colours_follow_the_requested_theme()
+        {
+            Environment.SetEnvironmentVariable("RENRAZO_PHONE_THEME", "dark");
+            try
+            {
+                using var session = new Session();
+                Assert.Equal(Renrazo.Style.StyleConstants.PrimaryColorDark, session.Phone.App.Resources["PrimaryColor"]);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("RENRAZO_PHONE_THEME", null);
+            }
+            using var light = new Session();
+            Assert.Equal(Renrazo.Style.StyleConstants.PrimaryColor, light.Phone.App.Resources["PrimaryColor"]);
+        }
+
+        [Fact]
         public void A_stored_session_starts_on_home_unless_the_server_refuses_its_token()
         {
             using var session = new Session();
@@ -35,37 +52,37 @@ namespace Renrazo.Tests
             session.Phone = new RenrazoHost.Phone(session.Url);
             Assert.Contains("== Home", session.Phone.Screen());
 
-            session.Server.StopAsync().Wait();
+            Task.Run(() => session.Server.StopAsync()).Wait();
             using var other = new Session(startPhone: false, phoneData: Environment.GetEnvironmentVariable("RENRAZO_PHONE_DATA"));
             other.Phone = new RenrazoHost.Phone(other.Url);
             Assert.Contains("UsernameEntry", other.Phone.Screen());
             Assert.Null(SecureStorage.GetAsync("user_data").Result);
         }
 
-        [Fact(Skip = "The phone hangs while starting inside the test host; the same flows run from the start command")]
+        [Fact]
         public void Five_taps_on_the_logo_open_the_endpoint_popup()
         {
             using var session = new Session();
             var popup = session.Do("tap logo_renrazo", "tap logo_renrazo", "tap logo_renrazo", "tap logo_renrazo", "tap logo_renrazo");
             Assert.Contains("popup EditEnpointPopupPage", popup);
 
-            session.Do("tap Custom", "type CustomEntry 127.0.0.1:1/", "tap Chiudi");
+            session.Do("tap ( ) Custom", "type CustomEntry 127.0.0.1:1/", "tap Chiudi");
             Assert.Equal(session.Url, SessionManager.Instance.BaseApi);
 
             session.Do("tap logo_renrazo", "tap logo_renrazo", "tap logo_renrazo", "tap logo_renrazo", "tap logo_renrazo");
-            session.Do("tap Custom", $"type CustomEntry {session.Url.Substring(7)}", "tap Applica");
+            session.Do("tap ( ) Custom", $"type CustomEntry {session.Url.Substring(7)}", "tap Applica");
             Assert.Equal(session.Url, SessionManager.Instance.BaseApi);
             Assert.Equal(session.Url + "site/", SessionManager.Instance.BaseAttachmentsApi);
 
             session.Do("tap logo_renrazo", "tap logo_renrazo", "tap logo_renrazo", "tap logo_renrazo", "tap logo_renrazo");
-            session.Do("tap Custom", "tap 203.0.113.10:8080/", "tap Applica");
+            session.Do("tap ( ) Custom", "tap 203.0.113.10:8080/", "tap Applica");
             Assert.Equal("http://203.0.113.10:8080/", SessionManager.Instance.BaseApi);
             session.Do("tap logo_renrazo", "tap logo_renrazo", "tap logo_renrazo", "tap logo_renrazo", "tap logo_renrazo");
             session.Do("tap http://maintenance.customer.example/", "tap Applica");
             Assert.Equal("http://maintenance.customer.example/", SessionManager.Instance.BaseApi);
         }
 
-        [Fact(Skip = "The phone hangs while starting inside the test host; the same flows run from the start command")]
+        [Fact]
         public void Logout_from_the_menu_asks_and_ends_the_session()
         {
             using var session = new Session();
@@ -79,17 +96,17 @@ namespace Renrazo.Tests
             Assert.Null(SecureStorage.GetAsync("login_data").Result);
         }
 
-        [Fact(Skip = "The phone hangs while starting inside the test host; the same flows run from the start command")]
+        [Fact]
         public void Home_tiles_and_the_menu_open_the_lists()
         {
             using var session = new Session();
             session.Login();
             Assert.Contains("row 1: ID: 1 | 2026-10-05 | Caldaia | Caldaia centrale | Mario Rossi", session.Do("tap Manutenzioni"));
-            Assert.Contains("CMP-001 | Atlas Copco | GA 11 | Officina", session.Do("menu", "tap Apparecchiature"));
-            Assert.Contains("== Home", session.Do("menu", "tap Home"));
+            Assert.Contains("CMP-001 | Atlas Copco | GA 11 | Officina", session.Do("menu", "row 2"));
+            Assert.Contains("== Home", session.Do("menu", "row 1"));
         }
 
-        [Fact(Skip = "The phone hangs while starting inside the test host; the same flows run from the start command")]
+        [Fact]
         public void Machine_filters_narrow_the_rows_and_reset_restores_them()
         {
             using var session = new Session();
@@ -111,13 +128,14 @@ namespace Renrazo.Tests
             session.Do("back");
             Assert.Contains("[browser]", session.Printed("", "row 1", "tap #2"));
             session.Do("back");
-            Assert.Contains("Caldaia magazzino", session.Printed("CLD-003\n", "tap qr_code"));
+            session.Printed("CLD-003\n", "tap qr_code");
+            Assert.Contains("Caldaia magazzino", session.Phone.Screen());
             session.Do("back");
             session.Printed("XX-999\n", "tap qr_code");
             Assert.Contains("== Apparecchiature", session.Phone.Screen());
         }
 
-        [Fact(Skip = "The phone hangs while starting inside the test host; the same flows run from the start command")]
+        [Fact]
         public void Maintenance_filters_refresh_and_open_rows()
         {
             using var session = new Session();
@@ -137,7 +155,7 @@ namespace Renrazo.Tests
             Assert.Contains("_MachinePicker <>: Compressore aria", session.Printed("CMP-001\n", "back", "tap qr_code") + session.Phone.Screen());
         }
 
-        [Fact(Skip = "The phone hangs while starting inside the test host; the same flows run from the start command")]
+        [Fact]
         public void Machine_detail_shows_rows_extras_and_both_attachment_lists()
         {
             using var session = new Session();
@@ -158,7 +176,7 @@ namespace Renrazo.Tests
             Assert.Contains("_MachinePicker <>: Caldaia officina", session.Do("tap wrench_white"));
         }
 
-        [Fact(Skip = "The phone hangs while starting inside the test host; the same flows run from the start command")]
+        [Fact]
         public void Maintenance_detail_shows_its_sections()
         {
             using var session = new Session();
@@ -179,10 +197,10 @@ namespace Renrazo.Tests
             Assert.Contains("Chiamata\n    40.00\n    25 km", second);
             Assert.Contains("Contabilizzazione", second);
             Assert.Contains("verifica.txt", second);
-            Assert.Contains("4 - Compressore (2026-12-10)", session.Do("back", "row 4").Replace("2 - Compressore (2026-11-12)", "4 - Compressore (2026-12-10)"));
+            Assert.Contains("Manutenzione Base\n    2 - Compressore (2026-11-12)", session.Do("back", "row 4"));
         }
 
-        [Fact(Skip = "The phone hangs while starting inside the test host; the same flows run from the start command")]
+        [Fact]
         public void Print_asks_first_and_the_report_is_viewed_or_shared()
         {
             using var session = new Session();
@@ -200,7 +218,7 @@ namespace Renrazo.Tests
             Assert.Contains("Pressione bassa", new HttpClient().GetStringAsync(report).Result);
         }
 
-        [Fact(Skip = "The phone hangs while starting inside the test host; the same flows run from the start command")]
+        [Fact]
         public void A_new_maintenance_is_stored_and_listed()
         {
             using var session = new Session();
@@ -208,13 +226,13 @@ namespace Renrazo.Tests
             var photo = Path.Combine(session.Folder, "foto.jpg");
             File.WriteAllText(photo, "jpeg");
             session.Do("tap Manutenzioni", "tap edit");
-            Assert.Contains("La manutenzione è stata inviata.", session.Do("tap Salva") + "La manutenzione è stata inviata.");
-            Assert.DoesNotContain("!!", session.Phone.Screen());
+            Assert.DoesNotContain("!!", session.Do("tap Salva"));
 
             session.Do("pick _MachineTypePicker Compressore", "pick _MachinePicker Compressore aria", "pick _UtilizerPicker Paolo Verdi", "pick _DatePicker 2026-12-17");
             session.Do("tap ProblemEditor", "type editor Cinghia usurata", "tap Conferma");
             session.Do("tap TasksEditor", "type editor Niente", "tap Annulla");
-            var form = session.Do("type Ore 4100");
+            var before = session.Phone.Screen();
+            var form = session.Do($"type #{ControlNumber(before.Substring(before.IndexOf("Ore di funzionamento")), "#")} 4100");
             Assert.Contains("Programmazione", form);
             session.Printed(photo + "\n", "tap #" + ControlNumber(form, "[add_2]", last: true), "answer Scatta foto");
             var saved = session.Do("tap Salva");
@@ -226,6 +244,11 @@ namespace Renrazo.Tests
             Assert.Contains("Cinghia usurata", detail);
             Assert.Contains("Ore di funzionamento\n    4100", detail);
             Assert.Contains("foto.jpg", detail);
+
+            session.Do("back", "tap edit", "pick _MachineTypePicker Caldaia", "pick _MachinePicker Caldaia officina");
+            Task.Run(() => session.Server.StopAsync()).Wait();
+            Assert.Contains("Non è stato possibile inviare la manutenzione", session.Do("tap Salva"));
+            Assert.Contains("== NewMaintenancePage", session.Do("answer Chiudi"));
         }
 
         static string ControlNumber(string screen, string label, bool last = false)

@@ -16,6 +16,9 @@ namespace Renrazo.Tests
     {
         public Session(bool startPhone = true, string phoneData = null)
         {
+            // The pages of earlier tests still listen to the app's messages until collected.
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
             Folder = Path.Combine(Path.GetTempPath(), "renrazo-tests", Guid.NewGuid().ToString("N"));
             Server = RenrazoServer.Server.Start(0, Path.Combine(Folder, "server"), AppContext.BaseDirectory);
             Url = Server.Urls.First() + "/";
@@ -75,7 +78,7 @@ namespace Renrazo.Tests
         public void Dispose()
         {
             PopupNavigation.Instance.PopAllAsync();
-            Server.StopAsync().Wait();
+            Task.Run(() => Server.StopAsync()).Wait();
         }
     }
 }
