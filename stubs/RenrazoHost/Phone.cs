@@ -142,15 +142,8 @@ namespace RenrazoHost
         {
             if (element == null || element is VisualElement { IsVisible: false })
                 return;
-            if (element is VisualElement visual && _focusable.Add(visual))
-                visual.FocusChangeRequested += (sender, args) =>
-                {
-                    if (args.Focus && _focused != null && _focused != visual)
-                        _focused.SetValue(VisualElement.IsFocusedPropertyKey, false);
-                    visual.SetValue(VisualElement.IsFocusedPropertyKey, args.Focus);
-                    _focused = args.Focus ? visual : null;
-                    args.Result = true;
-                };
+            if (element is VisualElement visual)
+                Watch(element is CustomInput custom ? ((StackLayout)custom.Content).Children[1] : visual);
             var indent = new string(' ', depth * 2);
             names.TryGetValue(element, out var name);
             var label = name != null ? name + " " : "";
@@ -167,7 +160,7 @@ namespace RenrazoHost
                     text.AppendLine($"{indent}{Control($"[{label}{ib.Source?.ToString().Replace("File: ", "")}]", ib)}" + (ib.IsEnabled ? "" : " (disabled)"));
                     return;
                 case CustomInput input:
-                    text.AppendLine($"{indent}{Control($"{label}({input.Placeholder})", input)}: \"{(input.IsPassword && !string.IsNullOrEmpty(input.Value) ? "****" : input.Value)}\"");
+                    text.AppendLine($"{indent}{Control($"{label}({input.Placeholder})", input)}: \"{(input.IsPassword && !string.IsNullOrEmpty(input.Value) ? "****" : input.Value)}\"" + (_focused?.Parent?.Parent == input ? " (focused)" : ""));
                     return;
                 case SearchBar s:
                     text.AppendLine($"{indent}{Control($"{label}({s.Placeholder})", s)}: \"{s.Text}\"");
@@ -220,6 +213,22 @@ namespace RenrazoHost
             var childNames = element is ContentView && !(element is CustomInput) && element.GetType().Assembly != typeof(View).Assembly ? Names(element) : names;
             foreach (var child in ((IElementController)element).LogicalChildren)
                 Write(text, child, depth + (name != null ? 1 : 0), childNames);
+        }
+
+        /// <summary>
+        /// Focus as the platform gives it: one control at a time.
+        /// </summary>
+        void Watch(VisualElement visual)
+        {
+            if (_focusable.Add(visual))
+                visual.FocusChangeRequested += (sender, args) =>
+                {
+                    if (args.Focus && _focused != null && _focused != visual)
+                        _focused.SetValue(VisualElement.IsFocusedPropertyKey, false);
+                    visual.SetValue(VisualElement.IsFocusedPropertyKey, args.Focus);
+                    _focused = args.Focus ? visual : null;
+                    args.Result = true;
+                };
         }
 
         void WriteRow(StringBuilder text, string head, View view, Dictionary<Element, string> names)

@@ -21,6 +21,7 @@ namespace Renrazo.Tests
             Assert.Contains("!! Errore: Nome utente o password errati", session.Login("mario", "sbagliata"));
             Assert.Contains("[logo_renrazo]", session.Do("answer Chiudi"));
 
+            Assert.Contains("PasswordEntry (Password): \"****\" (focused)", session.Do("done UsernameEntry"));
             var home = session.Do("type PasswordEntry caldaia2026", "done PasswordEntry");
             Assert.Contains("== Home", home);
             Assert.Contains("Apparecchiature", home);
@@ -234,7 +235,14 @@ namespace Renrazo.Tests
             var before = session.Phone.Screen();
             var form = session.Do($"type #{ControlNumber(before.Substring(before.IndexOf("Ore di funzionamento")), "#")} 4100");
             Assert.Contains("Programmazione", form);
-            session.Printed(photo + "\n", "tap #" + ControlNumber(form, "[add_2]", last: true), "answer Scatta foto");
+            var material = session.Do("tap #" + ControlNumber(form.Substring(form.IndexOf("Materiali")), "[add_2]"));
+            session.Do($"type #{ControlNumber(material.Substring(material.IndexOf("Costo")), "#")} Cinghia");
+            var add = "tap #" + ControlNumber(session.Phone.Screen(), "[add_2]", last: true);
+            session.Printed(photo + "\n", add, "answer Scatta foto");
+            session.Printed(photo + "\n", add, "answer Seleziona file");
+            Assert.Equal(2, session.Phone.Screen().Split("Nome: foto.jpg").Length - 1);
+            session.Do("tap #" + ControlNumber(session.Phone.Screen().Substring(session.Phone.Screen().IndexOf("Nome: foto.jpg")), "[multiply_1]"));
+            Assert.Equal(1, session.Phone.Screen().Split("Nome: foto.jpg").Length - 1);
             var saved = session.Do("tap Salva");
             Assert.Contains("La manutenzione è stata inviata.", saved);
 
@@ -244,11 +252,49 @@ namespace Renrazo.Tests
             Assert.Contains("Cinghia usurata", detail);
             Assert.Contains("Ore di funzionamento\n    4100", detail);
             Assert.Contains("foto.jpg", detail);
+            Assert.Contains("Materiali\n    Cinghia", detail);
+            Assert.DoesNotContain("Niente", detail);
 
             session.Do("back", "tap edit", "pick _MachineTypePicker Caldaia", "pick _MachinePicker Caldaia officina");
             Task.Run(() => session.Server.StopAsync()).Wait();
             Assert.Contains("Non è stato possibile inviare la manutenzione", session.Do("tap Salva"));
             Assert.Contains("== NewMaintenancePage", session.Do("answer Chiudi"));
+        }
+
+        [Fact]
+        public void The_report_popup_shares_a_pdf_and_the_attachment_popup_binds_its_image()
+        {
+            using var session = new Session();
+            session.Login();
+            var page = new Renrazo.Popups.HtmlToPdfPopupPage("../report/manutenzione_1.html", 1);
+            Assert.Equal($"{session.Url}report/manutenzione_1.html", ((UrlWebViewSource)page.FindByName<WebView>("webView").Source).Url);
+            session.Phone.App.MainPage.Navigation.PushModalAsync(page);
+
+            var shared = session.Printed("", "tap Condividi");
+            var pdf = shared.Substring(shared.IndexOf("file ") + 5).Trim();
+            Assert.StartsWith("%PDF", File.ReadAllText(pdf));
+            Assert.Contains("nell'impianto) Tj", File.ReadAllText(pdf, System.Text.Encoding.Latin1));
+
+            var image = new Renrazo.Popups.AttachmentPopupPage("/tmp/foto.jpg");
+            Assert.Equal("/tmp/foto.jpg", ((FileImageSource)((Image)((StackLayout)image.Content).Children[0]).Source).File);
+        }
+
+        [Fact]
+        public void Errors_are_reported_through_crash_reporting()
+        {
+            using var session = new Session();
+            var errors = new StringWriter();
+            var old = Console.Error;
+            Console.SetError(errors);
+            try
+            {
+                App.TrackError(new InvalidOperationException("guasto"));
+            }
+            finally
+            {
+                Console.SetError(old);
+            }
+            Assert.Contains("InvalidOperationException: guasto (CallerMethod=Errors_are_reported_through_crash_reporting", errors.ToString());
         }
 
         static string ControlNumber(string screen, string label, bool last = false)
