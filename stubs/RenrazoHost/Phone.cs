@@ -52,7 +52,7 @@ namespace RenrazoHost
         public void Settle()
         {
             var quietSince = DateTime.UtcNow;
-            while (DateTime.UtcNow - quietSince < TimeSpan.FromMilliseconds(150))
+            while (DateTime.UtcNow - quietSince < TimeSpan.FromMilliseconds(300))
             {
                 ShowPages();
                 if (_mainThread.RunOne(20) || HttpHandlerProvider.InFlight > 0)

@@ -55,7 +55,9 @@ namespace RenrazoHost
                 Interlocked.Increment(ref InFlight);
                 try
                 {
-                    return await base.SendAsync(request, cancellationToken).ConfigureAwait(false);
+                    var response = await base.SendAsync(request, cancellationToken).ConfigureAwait(false);
+                    await response.Content.LoadIntoBufferAsync().ConfigureAwait(false);
+                    return response;
                 }
                 finally
                 {
