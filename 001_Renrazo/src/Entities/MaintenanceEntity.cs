@@ -5,43 +5,20 @@ using Newtonsoft.Json;
 
 namespace Renrazo.Entities
 {
-    public class MaintenanceEntity
+    /// <summary>
+    /// A maintenance in the list: its data, with the names that the list shows.
+    /// </summary>
+    public class MaintenanceEntity : MaintenanceFormDataEntity
     {
-        [JsonProperty("id")]
-        public int Id { get; set; }
-
-        [JsonProperty("effettuato_da")]
-        public int InsertedBy { get; set; }
-
-        [JsonProperty("eseguito_da")]
-        public string DoneBy { get; set; }
         [JsonIgnore]
         public string DoneByString { get; set; }
 
-        [JsonProperty("apparecchiatura")]
-        public int? Machine { get; set; }
         [JsonIgnore]
-        public string MachineString { get; set; }
-
-        /// <summary>
-        /// The machine type of the maintenance.
-        /// </summary>
-        [JsonProperty("tipo")]
-        public int? Type { get; set; }
-        [JsonIgnore]
-        public string TypeString { get; set; }
-
-        [JsonProperty("utilizzatore")]
-        public int? User { get; set; }
-        [JsonIgnore]
-        public string UserString { get; set; }
-
-        [JsonProperty("data")]
-        public string CreationDate { get; set; }
+        public string CreationDate => DateString;
 
         [JsonIgnore]
         public DateTime? CreationDateTime =>
-            DateTime.TryParse(CreationDate, CultureInfo.InvariantCulture, DateTimeStyles.None, out var date) ? date : (DateTime?)null;
+            DateTime.TryParse(DateString, CultureInfo.InvariantCulture, DateTimeStyles.None, out var date) ? date : (DateTime?)null;
     }
 
     public class MaintenancesEntity : BaseResponseEntity
