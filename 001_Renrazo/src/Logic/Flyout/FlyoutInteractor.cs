@@ -26,6 +26,13 @@ namespace Renrazo.Logic.Flyout
                 return;
             }
             SessionManager.Instance.Machines = outcome.Element;
+            // The machine page's filters read the lists, so they are in before it hears of the machines.
+            if (SessionManager.Instance.DataLists == null)
+            {
+                var lists = await RemoteDataManager.Instance.DataService.GetDataLists();
+                if (lists.Event == OutcomeEvents.success)
+                    SessionManager.Instance.DataLists = lists.Element;
+            }
             DoUpdateMachineData(SessionManager.Instance.DataLists);
             DoUpdateMaintenanceData(SessionManager.Instance.DataLists);
             _presenter.ActionGetMachinesCompleted(outcome.Element);

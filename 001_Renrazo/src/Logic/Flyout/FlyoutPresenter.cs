@@ -84,10 +84,7 @@ namespace Renrazo.Logic.Flyout
         {
             Machines = new ObservableCollection<MachineEntity>(machines.Machines);
             MachinesFiltered = Machines;
-            // The machine page's filters read the lists, so it hears of the machines once the
-            // lists are in (ActionGetListsCompleted announces them again).
-            if (SessionManager.Instance.DataLists != null)
-                MessagingCenter.Send(this, "ActionGetMachinesCompleted");
+            MessagingCenter.Send(this, "ActionGetMachinesCompleted");
         }
 
         public void ActionGetMachinesCompleted(Exception e)
