@@ -81,6 +81,13 @@ namespace Renrazo.Tests
             session.Do("tap logo_renrazo", "tap logo_renrazo", "tap logo_renrazo", "tap logo_renrazo", "tap logo_renrazo");
             session.Do("tap http://maintenance.customer.example/", "tap Applica");
             Assert.Equal("http://maintenance.customer.example/", SessionManager.Instance.BaseApi);
+
+            var other = RenrazoServer.Server.Start(0, Path.Combine(session.Folder, "other"), AppContext.BaseDirectory);
+            session.Do("tap logo_renrazo", "tap logo_renrazo", "tap logo_renrazo", "tap logo_renrazo", "tap logo_renrazo");
+            session.Do("tap ( ) Custom", $"type CustomEntry {other.Urls.First().Substring(7)}/", "tap Applica");
+            Task.Run(() => session.Server.StopAsync()).Wait();
+            Assert.Contains("== Home", session.Login());
+            Task.Run(() => other.StopAsync()).Wait();
         }
 
         [Fact]
