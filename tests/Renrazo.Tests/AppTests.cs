@@ -119,7 +119,7 @@ namespace Renrazo.Tests
         {
             using var session = new Session();
             session.Login();
-            session.Do("tap Apparecchiature");
+            session.Do("tap Apparecchiature", "refresh");
 
             var compressors = session.Do("pick _TypePicker Compressore");
             Assert.Contains("(2 rows)", compressors);
