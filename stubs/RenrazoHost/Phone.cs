@@ -325,11 +325,17 @@ namespace RenrazoHost
                     ((IMenuItemController)item).Activate();
                     break;
                 case Button button:
+                    button.SendPressed();
+                    button.SendReleased();
                     button.SendClicked();
                     break;
                 case ImageButton button:
-                    if (button.IsEnabled)
-                        button.SendClicked();
+                    button.SendPressed();
+                    button.SendReleased();
+                    button.SendClicked();
+                    break;
+                case Switch toggle:
+                    toggle.IsToggled = !toggle.IsToggled;
                     break;
                 case CheckBox box:
                     box.IsChecked = !box.IsChecked;
@@ -410,6 +416,14 @@ namespace RenrazoHost
 
         void Answer(string button)
         {
+            var buttons = _dialog switch
+            {
+                AlertArguments alert => new[] { alert.Accept, alert.Cancel },
+                ActionSheetArguments sheet => sheet.Buttons.Append(sheet.Cancel),
+                _ => throw new InvalidOperationException("no alert is open")
+            };
+            if (button != null && !buttons.Contains(button))
+                throw new InvalidOperationException($"no button '{button}'; the buttons are" + string.Concat(buttons.Where(b => b != null).Select(b => $" [{b}]")));
             switch (_dialog)
             {
                 case AlertArguments alert:
@@ -420,8 +434,6 @@ namespace RenrazoHost
                     _dialog = null;
                     sheet.SetResult(button);
                     break;
-                default:
-                    throw new InvalidOperationException("no alert is open");
             }
         }
 
