@@ -65,8 +65,6 @@ namespace Renrazo.Logic.Flyout
             this._presenter = presenter;
             this._dataPresenter = presenter;
 
-            //Iniciar la lista de máquinas recuperando del presenter.
-            _presenter.ActionGetMachines();
             IsRefreshingMachines = true;
             //Suscribirse a la señal de actualziación de máquinas.
             MessagingCenter.Subscribe<FlyoutPresenter>(this, "ActionGetMachinesCompleted",
@@ -79,6 +77,8 @@ namespace Renrazo.Logic.Flyout
                     UpdateFilterLists();
                 }
                 );
+            //Iniciar la lista de máquinas recuperando del presenter.
+            _presenter.ActionGetMachines();
             OpenMaintenanceCommand = new Command<Entities.MachineEntity>((Entities.MachineEntity arg) => { GoToNewMaintenance(arg); });
         }
         #region ACTIONS

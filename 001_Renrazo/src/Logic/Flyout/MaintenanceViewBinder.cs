@@ -20,7 +20,6 @@ namespace Renrazo.Logic.Flyout
             var p = new FlyoutPresenter(this);
             _presenter = p;
             _dataPresenter = p;
-            _presenter.ActionGetMaintenances();
             IsRefreshingMaintenances = true;
             MessagingCenter.Subscribe<FlyoutPresenter>(this, "ActionGetMaintenancesCompleted",
                 sender =>
@@ -33,6 +32,7 @@ namespace Renrazo.Logic.Flyout
                 });
             MessagingCenter.Subscribe<NewMaintenance.NewMaintenanceInteractor>(this, "ActionGetMaintenancesCompleted",
                 sender => _presenter.ActionUpdateMaintenanceDataBindings());
+            _presenter.ActionGetMaintenances();
         }
 
         public Page CurrentPage { get; }
