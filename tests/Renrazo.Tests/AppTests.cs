@@ -109,8 +109,12 @@ namespace Renrazo.Tests
         {
             using var session = new Session();
             session.Login();
-            Assert.Contains("row 1: ID: 1 | 2026-10-05 | Caldaia | Caldaia centrale | Mario Rossi", session.Do("tap Manutenzioni"));
-            Assert.Contains("CMP-001 | Atlas Copco | GA 11 | Officina", session.Do("menu", "row 2"));
+            var maintenances = session.Do("tap Manutenzioni");
+            Assert.Contains("row 1: ID: 1 | 2026-10-05 | Caldaia | Caldaia centrale | Mario Rossi", maintenances);
+            Assert.DoesNotContain("refreshing", maintenances);
+            var machines = session.Do("menu", "row 2");
+            Assert.Contains("CMP-001 | Atlas Copco | GA 11 | Officina", machines);
+            Assert.DoesNotContain("refreshing", machines);
             Assert.Contains("== Home", session.Do("menu", "row 1"));
         }
 
@@ -119,7 +123,7 @@ namespace Renrazo.Tests
         {
             using var session = new Session();
             session.Login();
-            session.Do("tap Apparecchiature", "refresh");
+            session.Do("tap Apparecchiature");
 
             var compressors = session.Do("pick _TypePicker Compressore");
             Assert.Contains("(2 rows)", compressors);
@@ -244,6 +248,9 @@ namespace Renrazo.Tests
             Assert.Contains("Programmazione", form);
             var material = session.Do("tap #" + ControlNumber(form.Substring(form.IndexOf("Materiali")), "[add_2]"));
             session.Do($"type #{ControlNumber(material.Substring(material.IndexOf("Costo")), "#")} Cinghia");
+            Assert.Contains("<switch on>", session.Do("tap #" + ControlNumber(material, "<switch")));
+            var program = session.Do("tap #" + ControlNumber(material.Substring(material.IndexOf("Programmazione")), "[add_2]"));
+            session.Do($"type #{ControlNumber(program.Substring(program.IndexOf("Scadenza")), "#")} Filtro intasato");
             var add = "tap #" + ControlNumber(session.Phone.Screen(), "[add_2]", last: true);
             session.Printed(photo + "\n", add, "answer Scatta foto");
             session.Printed(photo + "\n", add, "answer Seleziona file");
@@ -260,6 +267,8 @@ namespace Renrazo.Tests
             Assert.Contains("Ore di funzionamento\n    4100", detail);
             Assert.Contains("foto.jpg", detail);
             Assert.Contains("Materiali\n    Cinghia", detail);
+            Assert.Contains("Fornito da Renrazo\n    Sì", detail);
+            Assert.Contains("Problematica da risolvere\n    Filtro intasato", detail);
             Assert.DoesNotContain("Niente", detail);
 
             session.Do("back", "tap edit", "pick _MachineTypePicker Caldaia", "pick _MachinePicker Caldaia officina");
