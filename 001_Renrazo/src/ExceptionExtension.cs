@@ -33,7 +33,7 @@ namespace Renrazo
             }
 
             //json deserialize err
-            if (e.GetType() == typeof(JsonException))
+            if (e is JsonException)
             {
                 return new Outcome<T, DataException>(new DataException(DataException.Types.invalidData, "Errore dati"));
             }

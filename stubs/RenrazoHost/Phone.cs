@@ -3,7 +3,8 @@
 // can: Screen() prints what is on top (title, toolbar, visible controls with their x:Name or
 // text and value, list rows through their templates, an open popup, an alert), and Execute()
 // takes a typed touch. Each command runs once the screen has settled: the main thread's queue
-// is empty and no request to the server is under way.
+// is empty and no request to the server is under way (a request is waited for 10 s at most; a
+// later answer shows after the next command).
 using System.Collections;
 using System.Reflection;
 using System.Text;
@@ -19,6 +20,8 @@ namespace RenrazoHost
     public class Phone
     {
         static readonly PropertyInfo PlatformEnabled = typeof(VisualElement).GetProperty("IsPlatformEnabled", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+
+        static Phone() => HttpHandlerProvider.CountAllRequests();
 
         readonly MainThread _mainThread = new MainThread();
         readonly HashSet<VisualElement> _focusable = new HashSet<VisualElement>();
@@ -47,15 +50,19 @@ namespace RenrazoHost
         }
 
         /// <summary>
-        /// Runs the main thread until nothing is left to do and no request is under way.
+        /// Runs the main thread until nothing is left to do and no request is under way, or one
+        /// has been waited for 10 s with nothing else to do.
         /// </summary>
         public void Settle()
         {
             var quietSince = DateTime.UtcNow;
+            var busySince = quietSince;
             while (DateTime.UtcNow - quietSince < TimeSpan.FromMilliseconds(300))
             {
                 ShowPages();
-                if (_mainThread.RunOne(20) || HttpHandlerProvider.InFlight > 0)
+                if (_mainThread.RunOne(20))
+                    quietSince = busySince = DateTime.UtcNow;
+                else if (HttpHandlerProvider.InFlight > 0 && DateTime.UtcNow - busySince < TimeSpan.FromSeconds(10))
                     quietSince = DateTime.UtcNow;
             }
         }

@@ -2,6 +2,7 @@
 // Xamarin.Forms and to the app: the main thread, the platform services, the system resources,
 // and the DependencyService implementations that the platform registers.
 using System.Collections.Concurrent;
+using System.Diagnostics;
 using System.Globalization;
 using System.Reflection;
 using System.Security.Cryptography;
@@ -47,6 +48,33 @@ namespace RenrazoHost
         public static int InFlight;
 
         public HttpMessageHandler Get() => new CountingHandler { InnerHandler = new HttpClientHandler() };
+
+        /// <summary>
+        /// Counts as well the requests that don't pass a handler from Get() (the app opens an
+        /// attachment through HttpWebRequest), from the runtime's HTTP diagnostics.
+        /// </summary>
+        public static void CountAllRequests() =>
+            DiagnosticListener.AllListeners.Subscribe(new Observer<DiagnosticListener>(listener =>
+            {
+                if (listener.Name == "HttpHandlerDiagnosticListener")
+                    listener.Subscribe(new Observer<KeyValuePair<string, object>>(e =>
+                        {
+                            if (e.Key == "System.Net.Http.Request")
+                                Interlocked.Increment(ref InFlight);
+                            else if (e.Key == "System.Net.Http.Response")
+                                Interlocked.Decrement(ref InFlight);
+                        }),
+                        name => name == "System.Net.Http.Request" || name == "System.Net.Http.Response");
+            }));
+
+        class Observer<T> : IObserver<T>
+        {
+            readonly Action<T> _next;
+            public Observer(Action<T> next) => _next = next;
+            public void OnNext(T value) => _next(value);
+            public void OnCompleted() { }
+            public void OnError(Exception error) { }
+        }
 
         class CountingHandler : DelegatingHandler
         {

@@ -72,8 +72,8 @@ namespace Renrazo.Tests
 
             session.Do("tap logo_renrazo", "tap logo_renrazo", "tap logo_renrazo", "tap logo_renrazo", "tap logo_renrazo");
             session.Do("tap ( ) Custom", $"type CustomEntry {session.Url.Substring(7)}", "tap Applica");
-            Assert.Equal(session.Url, SessionManager.Instance.BaseApi);
-            Assert.Equal(session.Url + "site/", SessionManager.Instance.BaseAttachmentsApi);
+            Assert.Equal("https://" + session.Url.Substring(7), SessionManager.Instance.BaseApi);
+            Assert.Equal("https://" + session.Url.Substring(7) + "site/", SessionManager.Instance.BaseAttachmentsApi);
 
             session.Do("tap logo_renrazo", "tap logo_renrazo", "tap logo_renrazo", "tap logo_renrazo", "tap logo_renrazo");
             session.Do("tap ( ) Custom", "tap 203.0.113.10:8080/", "tap Applica");
@@ -84,7 +84,7 @@ namespace Renrazo.Tests
 
             var other = RenrazoServer.Server.Start(0, Path.Combine(session.Folder, "other"), AppContext.BaseDirectory);
             session.Do("tap logo_renrazo", "tap logo_renrazo", "tap logo_renrazo", "tap logo_renrazo", "tap logo_renrazo");
-            session.Do("tap ( ) Custom", $"type CustomEntry {other.Urls.First().Substring(7)}/", "tap Applica");
+            session.Do("tap ( ) Custom", $"type CustomEntry {other.Urls.First()}/", "tap Applica");
             Task.Run(() => session.Server.StopAsync()).Wait();
             Assert.Contains("== Home", session.Login());
             Task.Run(() => other.StopAsync()).Wait();
@@ -132,6 +132,7 @@ namespace Renrazo.Tests
             Assert.Contains("(2 rows)", session.Do("tap #8"));
             Assert.Contains("(5 rows)", session.Do("tap clear"));
             Assert.Contains("(1 rows)", session.Do("type _CodeSearchBar cld-002", "done _CodeSearchBar"));
+            Assert.Contains("(1 rows)", session.Do("type _CodeSearchBar cmp-001", "done _CodeSearchBar"));
             Assert.Contains("(5 rows)", session.Do("type _CodeSearchBar "));
             Assert.Contains("(5 rows)", session.Do("refresh"));
 
@@ -179,13 +180,14 @@ namespace Renrazo.Tests
             Assert.Contains("Utilizzatore\n  Lucia Bianchi", first);
             Assert.Contains("Potenza (kW)\n  24", first);
             Assert.Contains("Note tecniche\n  Bruciatore sostituito nel 2023", first);
-            Assert.Contains($"[browser] open {session.Url}site/files?app=true&richiesta=apparecchiature/1/manuale_caldaia.txt", session.Printed("", "tap #2"));
+            Assert.Contains($"[browser] open {session.Url}site/files?app=true&richiesta=apparecchiature%2F1%2Fmanuale_caldaia.txt", session.Printed("", "tap #2"));
             Assert.Contains("non è al momento raggiungibile", session.Do("tap #3"));
 
             var second = session.Do("answer Chiudi", "back", "row 2");
             Assert.Contains("Allegati Esterni\n  scheda_fornitore.txt", second);
-            Assert.Contains("external-files?app=true&richiesta=apparecchiature/2/scheda_fornitore.txt", session.Printed("", "tap #2"));
-            Assert.Contains("_MachinePicker <>: Caldaia officina", session.Do("tap wrench_white"));
+            Assert.Contains("external-files?app=true&richiesta=apparecchiature%2F2%2Fscheda_fornitore.txt", session.Printed("", "tap #2"));
+            Assert.Contains("non è al momento raggiungibile", OpenedFromASilentServer(session, "tap #3"));
+            Assert.Contains("_MachinePicker <>: Caldaia officina", session.Do("answer Chiudi", "tap wrench_white"));
         }
 
         [Fact]
@@ -209,6 +211,8 @@ namespace Renrazo.Tests
             Assert.Contains("Chiamata\n    40.00\n    25 km", second);
             Assert.Contains("Contabilizzazione", second);
             Assert.Contains("verifica.txt", second);
+            Assert.Contains("non è al momento raggiungibile", OpenedFromASilentServer(session, "tap #" + ControlNumber(second.Substring(second.IndexOf("verifica.txt")), "[Apri]")));
+            session.Do("answer Chiudi");
             Assert.Contains("Manutenzione Base\n    2 - Compressore (2026-11-12)", session.Do("back", "row 4"));
         }
 
@@ -275,6 +279,9 @@ namespace Renrazo.Tests
             Task.Run(() => session.Server.StopAsync()).Wait();
             Assert.Contains("Non è stato possibile inviare la manutenzione", session.Do("tap Salva"));
             Assert.Contains("== NewMaintenancePage", session.Do("answer Chiudi"));
+            session.Do("back", "tap edit", "pick _MachineTypePicker Caldaia");
+            Assert.Contains("Non è stato possibile caricare il modulo", session.Do("pick _MachinePicker Caldaia officina"));
+            Assert.DoesNotContain("!!", session.Do("answer Chiudi", "tap Salva"));
         }
 
         [Fact]
@@ -287,7 +294,7 @@ namespace Renrazo.Tests
             session.Phone.App.MainPage.Navigation.PushModalAsync(page);
 
             var shared = session.Printed("", "tap Condividi");
-            var pdf = shared.Substring(shared.IndexOf("file ") + 5).Trim();
+            var pdf = shared.Substring(shared.IndexOf("file ", shared.IndexOf("[share]")) + 5).Trim();
             Assert.StartsWith("%PDF", File.ReadAllText(pdf));
             Assert.Contains("nell'impianto) Tj", File.ReadAllText(pdf, System.Text.Encoding.Latin1));
 
@@ -311,6 +318,25 @@ namespace Renrazo.Tests
                 Console.SetError(old);
             }
             Assert.Contains("InvalidOperationException: guasto (CallerMethod=Errors_are_reported_through_crash_reporting", errors.ToString());
+        }
+
+        /// <summary>
+        /// Taps an attachment while its server takes the request and never answers, then stops
+        /// that server; the tap must not wait for it. Returns the screen once an alert is up.
+        /// </summary>
+        static string OpenedFromASilentServer(Session session, string tap)
+        {
+            var silent = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            silent.Start();
+            SessionManager.Instance.BaseAttachmentsApi = $"http://127.0.0.1:{((System.Net.IPEndPoint)silent.LocalEndpoint).Port}/";
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            Assert.DoesNotContain("!!", session.Do(tap));
+            Assert.True(watch.Elapsed < TimeSpan.FromSeconds(40), $"the tap took {watch.Elapsed}");
+            silent.Stop();
+            for (var i = 0; i < 50 && !session.Phone.Screen().Contains("!!"); i++)
+                session.Phone.Settle();
+            SessionManager.Instance.BaseAttachmentsApi = session.Url + "site/";
+            return session.Phone.Screen();
         }
 
         static string ControlNumber(string screen, string label, bool last = false)

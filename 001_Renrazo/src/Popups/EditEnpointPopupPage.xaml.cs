@@ -29,8 +29,8 @@ namespace Renrazo.Popups
         {
             if (CustomInputIsVisible)
             {
-                _baseApi = $"http://{CustomEntry.Text}";
-                _baseAttachmentsApi = $"http://{CustomEntry.Text}site/";
+                _baseApi = CustomEntry.Text?.Contains("://") == true ? CustomEntry.Text : $"https://{CustomEntry.Text}";
+                _baseAttachmentsApi = $"{_baseApi}site/";
             }
 
             SessionManager.Instance.BaseApi = _baseApi;

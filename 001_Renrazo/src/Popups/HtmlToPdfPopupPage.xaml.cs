@@ -53,7 +53,7 @@ namespace Renrazo.Popups
                     // On success, Result holds the path of the PDF file. On error, it holds the
                     // message that was logged above.
                     FileInfo info = new FileInfo(result.Result);
-                    System.Console.WriteLine("Export file", result.Result + "\n size: " + info.Length);
+                    System.Console.WriteLine("Export file " + result.Result + "\n size: " + info.Length);
 
                     ShareFileRequest request = new ShareFileRequest();
                     request.Title = "Renrazo - Manutenzione";

@@ -18,7 +18,7 @@ namespace Renrazo.Views
             "Data",
             typeof(ObservableCollection<AccountingMaintenanceFormEntity>),
             typeof(AccountingContentView),
-            new ObservableCollection<AccountingMaintenanceFormEntity>() { new AccountingMaintenanceFormEntity() { DateString = DateTime.Now.ToInt().ToString(), DoneById = null, Notes = string.Empty } },
+            defaultValueCreator: bindable => new ObservableCollection<AccountingMaintenanceFormEntity>() { new AccountingMaintenanceFormEntity() { DateString = DateTime.Now.ToInt().ToString(), DoneById = null, Notes = string.Empty } },
             defaultBindingMode: BindingMode.TwoWay);
 
         public static readonly BindableProperty IsEditingEnabledProperty = BindableProperty.Create(

@@ -10,8 +10,8 @@ namespace Renrazo.Views
 {
     public partial class InterventionContentView : ContentView
     {
-        public static readonly BindableProperty DataProperty = BindableProperty.Create(nameof(Data), typeof(ObservableCollection<ProgramMaintenanceFormEntity>), typeof(InterventionContentView), new ObservableCollection<ProgramMaintenanceFormEntity>()
-        { new ProgramMaintenanceFormEntity() { Problem = string.Empty, Intervention = string.Empty, Expiry = DateTime.Now.ToInt().ToString() } }, BindingMode.OneWay, null, null);
+        public static readonly BindableProperty DataProperty = BindableProperty.Create(nameof(Data), typeof(ObservableCollection<ProgramMaintenanceFormEntity>), typeof(InterventionContentView), null, BindingMode.OneWay, null, null, defaultValueCreator: bindable => new ObservableCollection<ProgramMaintenanceFormEntity>()
+        { new ProgramMaintenanceFormEntity() { Problem = string.Empty, Intervention = string.Empty, Expiry = DateTime.Now.ToInt().ToString() } });
 
         public static readonly BindableProperty IsEditingEnabledProperty = BindableProperty.Create(nameof(IsEditingEnabled), typeof(bool), typeof(InterventionContentView), false);
 

@@ -18,7 +18,7 @@ namespace Renrazo.Views
                   nameof(Data),
                   typeof(ObservableCollection<MaintenanceMaterialsFormEntity>),
                   typeof(MaterialsContentView),
-                  new ObservableCollection<MaintenanceMaterialsFormEntity>() { new MaintenanceMaterialsFormEntity
+                  defaultValueCreator: bindable => new ObservableCollection<MaintenanceMaterialsFormEntity>() { new MaintenanceMaterialsFormEntity
                   {
                      Cost = "0",
                      Description = string.Empty,

@@ -74,7 +74,7 @@ namespace Renrazo.Logic.Flyout
                     Machines = new ObservableCollection<MachineEntity>(SessionManager.Instance.Machines.Machines);
                     //Poner IsRefreshing a False cuando haya finalizado la actualización de la lista de máquinas del presenter.
                     IsRefreshingMachines = false;
-                    UpdateFilterLists();
+                    Filter();
                 }
                 );
             //Iniciar la lista de máquinas recuperando del presenter.
@@ -106,7 +106,7 @@ namespace Renrazo.Logic.Flyout
         public void FilterByCode(string value = "")
         {
             _dataPresenter.FilterCode = value;
-            Filter(string.IsNullOrEmpty(value));
+            Filter(true);
         }
         public void FilterByBrand(string value = "")
         {

@@ -74,9 +74,10 @@ namespace Renrazo.Logic.MachineDetail
             _view.UpdateView();
         }
 
-        public void ActionGetAttachmentsCompleted( System.Exception e)
+        public async void ActionGetAttachmentsCompleted( System.Exception e)
         {
             System.Console.WriteLine(e);
+            await _view.CurrentPage.DisplayAlert("Errore", "Non è stato possibile recuperare gli allegati in questo momento.", "Chiudi");
         }
        
 

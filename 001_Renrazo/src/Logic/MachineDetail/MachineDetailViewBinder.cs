@@ -122,14 +122,14 @@ namespace Renrazo.Logic.MachineDetail
 
         private async void OpenAttachment(AttachmentsEntity att)
         {
-	        var uri = new Uri(att.Esterno ? SessionManager.Instance.BaseAttachmentsApi + "external-files?app=true&richiesta=" + att.Path :  SessionManager.Instance.BaseAttachmentsApi + "files?app=true&richiesta=" + att.Path);
+	        var uri = new Uri(att.Esterno ? SessionManager.Instance.BaseAttachmentsApi + "external-files?app=true&richiesta=" + Uri.EscapeDataString(att.Path) :  SessionManager.Instance.BaseAttachmentsApi + "files?app=true&richiesta=" + Uri.EscapeDataString(att.Path));
             HttpWebResponse response = null;
             var request = (HttpWebRequest)HttpWebRequest.Create(uri);
             request.Method = "HEAD";
 
             try
             {
-                response = (HttpWebResponse) request.GetResponse();
+                response = (HttpWebResponse) await request.GetResponseAsync();
                 Console.WriteLine($"Remote file shoudl exist: {response.StatusCode}");
                 await Launcher.OpenAsync(uri);
 

@@ -57,8 +57,9 @@ namespace Renrazo.Logic.MaintenanceDetail
             _view.UpdateView();
         }
 
-        public void ActionGetMaintenanceDataCompleted(Exception e)
+        public async void ActionGetMaintenanceDataCompleted(Exception e)
         {
+            await _view.CurrentPage.DisplayAlert("Errore", "Non è stato possibile recuperare la manutenzione in questo momento.", "Chiudi");
             Console.WriteLine(e);    
         }
 

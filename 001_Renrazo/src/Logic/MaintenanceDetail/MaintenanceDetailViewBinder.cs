@@ -114,14 +114,14 @@ namespace Renrazo.Logic.MaintenanceDetail
         {
             Uri uri = new Uri(att.Esterno
                 ? SessionManager.Instance.BaseAttachmentsApi + "external-files?app=true&richiesta=" +
-                  att.Path
-                : SessionManager.Instance.BaseAttachmentsApi + "files?app=true&richiesta=" + att.Path);
+                  Uri.EscapeDataString(att.Path)
+                : SessionManager.Instance.BaseAttachmentsApi + "files?app=true&richiesta=" + Uri.EscapeDataString(att.Path));
             HttpWebResponse response = null;
             var request = (HttpWebRequest) WebRequest.Create(uri);
             request.Method = "HEAD";
             try
             {
-                response = (HttpWebResponse) request.GetResponse();
+                response = (HttpWebResponse) await request.GetResponseAsync();
                 Console.WriteLine(string.Format("Remote file shoudl exist: {0}", response.StatusCode));
                 await Launcher.OpenAsync(uri);
             }

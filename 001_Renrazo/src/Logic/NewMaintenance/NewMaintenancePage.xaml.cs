@@ -361,7 +361,7 @@ namespace Renrazo.Logic.NewMaintenance
             // save the file into local storage
             var newFile = Path.Combine(FileSystem.CacheDirectory, photo.FileName);
             using (var stream = await photo.OpenReadAsync())
-            using (var newStream = File.OpenWrite(newFile))
+            using (var newStream = File.Create(newFile))
                 await stream.CopyToAsync(newStream);
 
             return newFile;

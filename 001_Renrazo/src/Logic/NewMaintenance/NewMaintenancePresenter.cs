@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using Renrazo.Entities;
 using Renrazo.Managers;
+using Renrazo.Server.Error;
 using Xamarin.Forms;
 
 namespace Renrazo.Logic.NewMaintenance
@@ -82,7 +83,7 @@ namespace Renrazo.Logic.NewMaintenance
 
         public void ActionSendMaintenanceData()
         {
-            if (SelectedMachine == null)
+            if (SelectedMachine == null || Form == null)
             {
                 return;
             }
@@ -158,8 +159,11 @@ namespace Renrazo.Logic.NewMaintenance
             _view.UpdateView();
         }
         
-        public void ActionGetMaintenanceFormCompleted(Exception e)
+        public async void ActionGetMaintenanceFormCompleted(Exception e)
         {
+            Console.WriteLine(e);
+            if (e is DataException)
+                await _view.CurrentPage.DisplayAlert("Errore", "Non è stato possibile caricare il modulo della manutenzione. Controlla la connessione e riprova", "Chiudi");
         }
 
         public async void ActionSendMaintenanceFormCompleted(int maintenanceId)
