@@ -4,7 +4,7 @@ namespace Renrazo.Logic.MaintenanceDetail
 {
     public partial class MaintenanceDetailPage : ContentPage
     {
-        private View CreateMaintenanceItemView()
+        private View CreateSigningItemView()
         {
             double smallFontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label));
 

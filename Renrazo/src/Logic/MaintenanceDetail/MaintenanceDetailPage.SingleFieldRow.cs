@@ -5,7 +5,7 @@ namespace Renrazo.Logic.MaintenanceDetail
 {    
     public partial class MaintenanceDetailPage : ContentPage
     {
-        object LoadDataTemplate()
+        object CreateSingleFieldView()
         {
 			var grid = new Grid()
 			{

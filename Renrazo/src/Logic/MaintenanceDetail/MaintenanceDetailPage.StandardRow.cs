@@ -5,7 +5,7 @@ namespace Renrazo.Logic.MaintenanceDetail
 {
     public partial class MaintenanceDetailPage : ContentPage
     {
-        private DataTemplate CreateMaintenanceItemTemplate()
+        private DataTemplate CreateStandardItemTemplate()
         {
             return new DataTemplate(() =>
             {

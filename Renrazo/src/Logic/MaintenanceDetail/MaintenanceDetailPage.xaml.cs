@@ -13,11 +13,11 @@ namespace Renrazo.Logic.MaintenanceDetail
         public MaintenanceDetailPage(MaintenanceEntity maintenance)
         {
             InitializeComponent();
-            BindableLayout.SetItemTemplate(_SingleLayout, new DataTemplate(LoadDataTemplate));
-            BindableLayout.SetItemTemplate(_StandardLayout, CreateMaintenanceItemTemplate());
+            BindableLayout.SetItemTemplate(_SingleLayout, new DataTemplate(CreateSingleFieldView));
+            BindableLayout.SetItemTemplate(_StandardLayout, CreateStandardItemTemplate());
             BindableLayout.SetItemTemplate(_MaterialsLayout, CreateArticleItemTemplate());
             BindableLayout.SetItemTemplate(_CountersLayout, LoadCounterDataTemplate());
-            BindableLayout.SetItemTemplate(_SigningsLayout, new DataTemplate(CreateMaintenanceItemView));
+            BindableLayout.SetItemTemplate(_SigningsLayout, new DataTemplate(CreateSigningItemView));
             BindableLayout.SetItemTemplate(_AccountingsLayout, new DataTemplate(CreateAccountingItemView));
             _viewBinder = new MaintenanceDetailViewBinder(this, maintenance);
             BindingContext = _viewBinder;
