@@ -123,7 +123,7 @@ namespace Renrazo
                     Crashes.TrackError(e, errorInformations);
                 }
             }
-            catch (Exception its) { }
+            catch (Exception) { }
         }
 
         #endregion

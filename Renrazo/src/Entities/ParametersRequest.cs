@@ -13,7 +13,7 @@ namespace Renrazo.Entities
         public ParametersRequest()
         {
             Id = SessionManager.Instance.User.Id.ToString();
-            Action = "getParameter";
+            Action = RequestActions.GetParameter;
         }
     }
 }

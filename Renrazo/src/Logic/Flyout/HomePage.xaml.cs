@@ -1,4 +1,3 @@
-using Renrazo.Logic.Flyout;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

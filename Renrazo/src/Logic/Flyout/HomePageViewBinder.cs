@@ -1,5 +1,4 @@
 using Renrazo.Utilities;
-using System;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
 using Xamarin.Essentials;
@@ -58,13 +57,13 @@ namespace Renrazo.Logic.Flyout
             switch (param)
             {
                 case FlyoutMenuItems_ENUM.Home:
-                    Flyout.Detail = new NavigationPage(Activator.CreateInstance(typeof(HomePage)) as Page);
+                    Flyout.Detail = new NavigationPage(new HomePage());
                     break;
                 case FlyoutMenuItems_ENUM.Machines:
-                    Flyout.Detail = new NavigationPage(Activator.CreateInstance(typeof(MachinesPage)) as Page);
+                    Flyout.Detail = new NavigationPage(new MachinesPage());
                     break;
                 case FlyoutMenuItems_ENUM.Maintenance:
-                    Flyout.Detail = new NavigationPage(Activator.CreateInstance(typeof(MaintenancePage)) as Page);
+                    Flyout.Detail = new NavigationPage(new MaintenancePage());
                     break;
             }
             Flyout.IsPresented = false;

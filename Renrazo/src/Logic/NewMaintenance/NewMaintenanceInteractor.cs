@@ -37,7 +37,7 @@ namespace Renrazo.Logic.NewMaintenance
                     }
                 case OutcomeEvents.error:
                     {
-                        _presenter.ActionGetMaintenanceFormCompleted((Exception)response.Error);
+                        _presenter.ActionGetMaintenanceFormCompleted(response.Error);
                         break;
                     }
             }
@@ -59,7 +59,7 @@ namespace Renrazo.Logic.NewMaintenance
                 }
                 case OutcomeEvents.error:
                 {
-                    _presenter.ActionSendMaintenanceFormCompleted((Exception)response.Error);
+                    _presenter.ActionSendMaintenanceFormCompleted(response.Error);
                     break;
                 }
             }
