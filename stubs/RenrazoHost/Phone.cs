@@ -50,8 +50,9 @@ namespace RenrazoHost
         }
 
         /// <summary>
-        /// Runs the main thread until nothing is left to do and no request is under way, or one
-        /// has been waited for 10 s with nothing else to do.
+        /// Runs the main thread until nothing is left to do and no request or thread-pool work (a
+        /// file copied in the background) is under way, or one has been waited for 10 s with
+        /// nothing else to do.
         /// </summary>
         public void Settle()
         {
@@ -62,7 +63,7 @@ namespace RenrazoHost
                 ShowPages();
                 if (_mainThread.RunOne(20))
                     quietSince = busySince = DateTime.UtcNow;
-                else if (HttpHandlerProvider.InFlight > 0 && DateTime.UtcNow - busySince < TimeSpan.FromSeconds(10))
+                else if ((HttpHandlerProvider.InFlight > 0 || ThreadPool.PendingWorkItemCount > 0) && DateTime.UtcNow - busySince < TimeSpan.FromSeconds(10))
                     quietSince = DateTime.UtcNow;
             }
         }
