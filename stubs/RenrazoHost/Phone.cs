@@ -3,8 +3,8 @@
 // can: Screen() prints what is on top (title, toolbar, visible controls with their x:Name or
 // text and value, list rows through their templates, an open popup, an alert), and Execute()
 // takes a typed touch. Each command runs once the screen has settled: the main thread's queue
-// is empty and no request to the server is under way (a request is waited for 10 s at most; a
-// later answer shows after the next command).
+// is empty and no request to the server or queued background work is under way (each is
+// waited for 10 s at most; a later answer shows after the next command).
 using System.Collections;
 using System.Reflection;
 using System.Text;
